@@ -5,6 +5,7 @@ using Ccc.Coffee.View;
 using Ccc.UserData.Model;
 using HeavisideCreations;
 using HeavisideCreations.Message;
+using HeavisideCreations.ServiceLocator;
 using HeavisideCreations.Sts;
 
 namespace Ccc.SmartPhone

@@ -102,8 +102,7 @@ namespace Ccc.SmartPhone
             var go = handle.Asset;
             m_View = go.GetComponent<ISmartPhoneMenuView>();
             var openMode = m_Args.OpenMode;
-            // Any other open mode opens no menu, and m_CurrentMenu is then still null when it is
-            // enabled below.
+            // Every open mode opens its page, so m_CurrentMenu is set when it is enabled below.
             switch (openMode)
             {
                 case SmartPhoneOpenMode.AppTop:
@@ -114,6 +113,9 @@ namespace Ccc.SmartPhone
                     break;
                 case SmartPhoneOpenMode.Glossary:
                     await OpenGlossaryMenu(m_Args.InitialSelectedGlossary, cancellationToken);
+                    break;
+                case SmartPhoneOpenMode.Save:
+                    await OpenSaveMenu(cancellationToken);
                     break;
                 case SmartPhoneOpenMode.Load:
                     await OpenLoadMenu(cancellationToken);

@@ -1,0 +1,8 @@
+namespace Ccc.Glossary.Model
+{
+	public interface IGlossaryMaster
+	{
+		string Title { get; }
+		string Description { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Ccc.Recollection.Model
+{
+	public interface IRecollectionMaster
+	{
+		string Title { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace HeavisideCreations.UI
+{
+	public interface IEnablable
+	{
+		void SetEnabled(bool isEnabled);
+	}
+}
