@@ -226,17 +226,14 @@ namespace UnityEngine
 	public sealed class AudioSource : Component
 	{
 		public float volume { get; set; } = 1f;
-		public bool isPlaying { get; private set; }
 
 		public void Play()
 		{
-			isPlaying = true;
 			gameObject.Print("audio playing");
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 			gameObject.Print("audio stopped");
 		}
 	}

@@ -18,7 +18,9 @@ namespace Tests
 		{
 			InputtableFactory.ButtonDown(9);
 			InputtableFactory.ButtonDown(3);
+			InputtableFactory.ButtonDown(9);
 			Program.RunFrames(1);
+			Assert.Equal(Screen.IndexOf("SmartPhoneMenu: shown"), Screen.LastIndexOf("SmartPhoneMenu: shown"));
 			Assert.Contains("SmartPhoneMenu/Base: play Start", Screen);
 			Assert.DoesNotContain(Hub + "Item1: <Focused>", Screen);
 			Type("right");
@@ -38,8 +40,9 @@ namespace Tests
 			Assert.DoesNotContain(Hub + "Item5: <Disabled>", Screen);
 			Assert.Contains(Hub + "Item7: \"Chapter Select\"", Screen);
 			Assert.Contains(Hub + "Item7/Icon: <Return>", Screen);
-			Type("right", "down", "decide");
-			Assert.DoesNotContain(Hub + "Item0: <Normal>\n" + Hub + "Item1", Screen);
+			Type("right");
+			Assert.DoesNotContain(Hub + "Item0: <Normal>", Screen);
+			Type("down", "decide");
 			Assert.Contains(Page + "SaveMenu: shown", Screen);
 		}
 
