@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reactive;
 using System.Reactive.Subjects;
 using System.Text.Json;
@@ -118,7 +119,7 @@ namespace Example
 		/// Answers Cancelled with Exit, and SaveDecided with the slot's new metadata: saved in the initially
 		/// selected chapter.
 		/// </summary>
-		public static ISmartPhoneMenuPresenter OpenPhone(SmartPhoneMenuArgs args)
+		public static void OpenPhone(SmartPhoneMenuArgs args)
 		{
 			var menu = SmartPhoneMenuFactory.CreateSmartPhoneMenu(args);
 			menu.RecollectionDecided.Subscribe(master => Console.WriteLine("RecollectionDecided: " + master.Title));
@@ -126,7 +127,8 @@ namespace Example
 			menu.SaveDecided.Subscribe(slot =>
 			{
 				Console.WriteLine("SaveDecided: " + slot);
-				menu.SetUserMetaData(new Slot(slot, FindKey(args.RecollectionMasters, args.InitialSelectedRecollection)));
+				var chapter = args.RecollectionMasters.Where(pair => pair.Value.Equals(args.InitialSelectedRecollection)).Select(pair => pair.Key).DefaultIfEmpty(-1).First();
+				menu.SetUserMetaData(new Slot(slot, chapter));
 			});
 			menu.Cancelled.Subscribe(_ =>
 			{
@@ -134,19 +136,6 @@ namespace Example
 				menu.Exit().Forget();
 			});
 			menu.Enter(0).Forget();
-			return menu;
-		}
-
-		static int FindKey(IReadOnlyDictionary<int, IRecollectionMaster> masters, IRecollectionMaster master)
-		{
-			foreach (var pair in masters)
-			{
-				if (pair.Value.Equals(master))
-				{
-					return pair.Key;
-				}
-			}
-			return -1;
 		}
 
 		sealed class As<TInterface, TRecord> : JsonConverter<TInterface> where TRecord : TInterface
