@@ -37,11 +37,12 @@ namespace HeavisideCreations.UI.Menu
 		public int GetNextFocusIndex(int index, Vector3 direction)
 		{
 			var targets = GetFocusTargets();
+			var origin = targets.ElementAtOrDefault(index);
 			var next = -1;
 			var nearest = float.MaxValue;
-			for (var i = 0; HasFocusTarget(index) && i < targets.Length; i++)
+			for (var i = 0; origin != null && i < targets.Length; i++)
 			{
-				var offset = targets[i].Position - targets[index].Position;
+				var offset = targets[i].Position - origin.Position;
 				var distance = offset.Length();
 				if (i != index && Vector3.Dot(offset, direction) >= CursorMovableCosTheta * distance && distance < nearest)
 				{
