@@ -260,7 +260,8 @@ namespace Ccc.SmartPhone
                 .AddTo(m_MenuDisposables);
             // The linked token also ends the enter when this menu is disposed; the early return
             // checks only the caller's token.
-            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken).Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken);
+            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: cts.Token);
             if (cancellationToken.IsCancellationRequested)
             {
                 return;
@@ -289,7 +290,8 @@ namespace Ccc.SmartPhone
                 initialFocusIndex = presenter.GetMenuItemIndexFromMaster(initialSelectedMaster);
             }
             // With no initial glossary entry the first item is focused.
-            await m_CurrentMenu.Enter(initialFocusIndex, isInitialEnabled: false, cancellationToken: CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken).Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken);
+            await m_CurrentMenu.Enter(initialFocusIndex, isInitialEnabled: false, cancellationToken: cts.Token);
             if (cancellationToken.IsCancellationRequested)
             {
                 return;
@@ -314,7 +316,8 @@ namespace Ccc.SmartPhone
 
             // The hub reads its rows from the MenuItemList built here; key help is shown only once
             // it has finished entering.
-            await m_CurrentMenu.Enter(0, isInitialEnabled: false, args: menuInitParams, cancellationToken: CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken).Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken);
+            await m_CurrentMenu.Enter(0, isInitialEnabled: false, args: menuInitParams, cancellationToken: cts.Token);
             if (cancellationToken.IsCancellationRequested)
             {
                 return;
@@ -672,7 +675,8 @@ namespace Ccc.SmartPhone
                 })
                 .AddTo(m_MenuDisposables);
 
-            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken).Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken);
+            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: cts.Token);
             if (cancellationToken.IsCancellationRequested)
             {
                 return;
@@ -747,7 +751,8 @@ namespace Ccc.SmartPhone
                     SubMenuCancelled();
                 })
                 .AddTo(m_MenuDisposables);
-            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken).Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken);
+            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: cts.Token);
             if (cancellationToken.IsCancellationRequested)
             {
                 return;
@@ -794,7 +799,8 @@ namespace Ccc.SmartPhone
                 initialFocusIndex = presenter.GetMenuItemFromMaster(initialSelectedMaster);
             }
 
-            await m_CurrentMenu.Enter(initialFocusIndex, isInitialEnabled: false, cancellationToken: CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken).Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken);
+            await m_CurrentMenu.Enter(initialFocusIndex, isInitialEnabled: false, cancellationToken: cts.Token);
             if (cancellationToken.IsCancellationRequested)
             {
                 return;
@@ -835,7 +841,8 @@ namespace Ccc.SmartPhone
                 })
                 .AddTo(m_MenuDisposables);
 
-            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken).Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(m_CancellationDisposable.Token, cancellationToken);
+            await m_CurrentMenu.Enter(0, isInitialEnabled: false, cancellationToken: cts.Token);
             if (cancellationToken.IsCancellationRequested)
             {
                 return;

@@ -61,20 +61,22 @@ namespace Ccc.SmartPhone
 				.AddTo(this);
 		}
 
-		public UniTask PlayExitAnimation(CancellationToken cancellationToken = default)
+		public async UniTask PlayExitAnimation(CancellationToken cancellationToken = default)
 		{
 			// Linked to the destroy token so the animation also stops when this view is destroyed.
-			var exitAnimation = this.m_BaseAnimator.PlayAnimation("Finish", null, CancellationTokenSource.CreateLinkedTokenSource(this.CancellationTokenOnDestroy, cancellationToken).Token);
-			return exitAnimation;
+			using var cts = CancellationTokenSource.CreateLinkedTokenSource(this.CancellationTokenOnDestroy, cancellationToken);
+			var exitAnimation = this.m_BaseAnimator.PlayAnimation("Finish", null, cts.Token);
+			await exitAnimation;
 		}
 
-		public UniTask PlaySubMenuTransitionAnimation(int subMenuIndex, CancellationToken cancellationToken = default)
+		public async UniTask PlaySubMenuTransitionAnimation(int subMenuIndex, CancellationToken cancellationToken = default)
 		{
 			// The index must lie within m_SubMenuIcons, or the array access throws before anything
 			// plays.
 			m_TransitionAnimationIconImage.sprite = m_SubMenuIcons[subMenuIndex];
-			var transitionAnimation = this.m_BaseAnimator.PlayAnimation("EnterSubMenu", "HubMenuToCoffee", CancellationTokenSource.CreateLinkedTokenSource(this.CancellationTokenOnDestroy, cancellationToken).Token);
-			return transitionAnimation;
+			using var cts = CancellationTokenSource.CreateLinkedTokenSource(this.CancellationTokenOnDestroy, cancellationToken);
+			var transitionAnimation = this.m_BaseAnimator.PlayAnimation("EnterSubMenu", "HubMenuToCoffee", cts.Token);
+			await transitionAnimation;
 		}
 	}
 }
