@@ -10,7 +10,7 @@ namespace Ccc.SmartPhone
 		{
 			// Shows a single key-help entry when the component starts, and needs an
 			// IKeyHelpListView on the same object.
-			GetComponent<IKeyHelpListView>().ShowKeyHelpListParams(new IKeyHelpViewModel[] { KeyHelpViewModelFactory.Create("MID_HELP_SMARTPHONE", new int[] { 9 }) });
+			GetComponent<IKeyHelpListView>().ShowKeyHelpListParams(KeyHelpViewModelFactory.Create("MID_HELP_SMARTPHONE", 9));
 		}
 	}
 }

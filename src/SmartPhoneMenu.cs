@@ -47,7 +47,7 @@ namespace Ccc.SmartPhone
         }
         public IObservable<Unit> Cancelled => m_Cancelled;
         public IObservable<int> LoadDecided => m_LoadDecided;
-        public IObservable<Recollection.Model.IRecollectionMaster> RecollectionDecided => m_RecollectionDecided;
+        public IObservable<IRecollectionMaster> RecollectionDecided => m_RecollectionDecided;
         public IObservable<int> SaveDecided => m_SaveDecided;
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Ccc.SmartPhone
         private IUserDataSelectMenuPresenter? m_UserDataSelectMenu;
         private readonly Subject<Unit> m_Cancelled = new Subject<Unit>();
         private readonly Subject<int> m_LoadDecided = new Subject<int>();
-        private readonly Subject<Recollection.Model.IRecollectionMaster> m_RecollectionDecided = new Subject<Recollection.Model.IRecollectionMaster>();
+        private readonly Subject<IRecollectionMaster> m_RecollectionDecided = new Subject<IRecollectionMaster>();
         private readonly Subject<int> m_SaveDecided = new Subject<int>();
 
         private readonly SmartPhoneMenuArgs m_Args;
@@ -774,7 +774,7 @@ namespace Ccc.SmartPhone
                     // Remembered so that reopening chapter selection from the hub focuses the
                     // chapter the player left, taking priority over the initial selection passed
                     // in.
-                    m_LastFocusedMaster = presenter.GetMasterFromMenuItemIndex(((IMenuPresenter)presenter).FocusingIndex.Value);
+                    m_LastFocusedMaster = presenter.GetMasterFromMenuItemIndex(presenter.FocusingIndex.Value);
                     SubMenuCancelled();
                 })
                 .AddTo(m_MenuDisposables);
