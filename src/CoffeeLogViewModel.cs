@@ -265,16 +265,14 @@ namespace Ccc.SmartPhone
 
 			public NoneBeanViewModel()
 			{
-				Dictionary<string, object> args = new Dictionary<string, object>();
-				args.Add("Product", Product);
-				args.Add("Description", Description);
-				args.Add("Quality", Quality);
-				args.Add("Fruitiness", Fruitiness);
-				args.Add("Acidity", Acidity);
-				args.Add("Bitterness", Bitterness);
-				args.Add("Body", Body);
-				args.Add("LabelAddress", LabelAddress);
-				m_Args = args;
+				m_Args.Add("Product", Product);
+				m_Args.Add("Description", Description);
+				m_Args.Add("Quality", Quality);
+				m_Args.Add("Fruitiness", Fruitiness);
+				m_Args.Add("Acidity", Acidity);
+				m_Args.Add("Bitterness", Bitterness);
+				m_Args.Add("Body", Body);
+				m_Args.Add("LabelAddress", LabelAddress);
 			}
 
 			public IReadOnlyDictionary<string, object> ExposeArgs()
@@ -282,19 +280,17 @@ namespace Ccc.SmartPhone
 				return m_Args;
 			}
 
-			Dictionary<string, object> m_Args;
+			Dictionary<string, object> m_Args = new Dictionary<string, object>();
 		}
 
 		class NoScoopingResultViewModel : IViewModel
 		{
 			public NoScoopingResultViewModel()
 			{
-				Dictionary<string, object> args = new Dictionary<string, object>();
 				// -1 for both amount and index marks the absence of a scoop result. The index is
 				// an int, not a float.
-				args.Add("Amount", -1f);
-				args.Add("AmountIndex", -1);
-				m_Args = args;
+				m_Args.Add("Amount", -1f);
+				m_Args.Add("AmountIndex", -1);
 			}
 
 			public IReadOnlyDictionary<string, object> ExposeArgs()
@@ -302,7 +298,7 @@ namespace Ccc.SmartPhone
 				return m_Args;
 			}
 
-			Dictionary<string, object> m_Args;
+			Dictionary<string, object> m_Args = new Dictionary<string, object>();
 		}
 	}
 }

@@ -99,11 +99,9 @@ namespace Ccc.SmartPhone
             // Ties this presenter's lifetime to the instantiated object, so destroying that object
             // disposes this menu.
             this.AddTo(handle.Asset);
-            var go = handle.Asset;
-            m_View = go.GetComponent<ISmartPhoneMenuView>();
-            var openMode = m_Args.OpenMode;
+            m_View = handle.Asset.GetComponent<ISmartPhoneMenuView>();
             // Every open mode opens its page, so m_CurrentMenu is set when it is enabled below.
-            switch (openMode)
+            switch (m_Args.OpenMode)
             {
                 case SmartPhoneOpenMode.AppTop:
                     await OpenHubMenu(cancellationToken);
@@ -303,8 +301,7 @@ namespace Ccc.SmartPhone
             var handle = await ServiceLocator.Resolve<IAssetLoader>().InstantiateAsync("Menu/SmartPhone/HubMenu", m_View!.MenuParent);
             handle.AddTo(m_MenuDisposables);
 
-            var presenter = handle.Asset.GetComponent<IMenuPresenter>();
-            m_CurrentMenu = presenter;
+            m_CurrentMenu = handle.Asset.GetComponent<IMenuPresenter>();
             m_CurrentMenu.Cancelled
                 .Subscribe(HubMenuCancelled)
                 .AddTo(m_MenuDisposables);
@@ -440,11 +437,10 @@ namespace Ccc.SmartPhone
             }
             menuListParam.Add(titleItemParam);
 
-            var parameters = new Dictionary<string, object>
+            return new Dictionary<string, object>
             {
                 ["MenuItemList"] = menuListParam,
             };
-            return parameters;
         }
 
         private void HubMenuCancelled(Unit _)
@@ -782,8 +778,7 @@ namespace Ccc.SmartPhone
             m_CurrentMenu.Decided
                 .Subscribe(index =>
                 {
-                    var recollectionMaster = presenter.GetMasterFromMenuItemIndex(index);
-                    m_RecollectionDecided.OnNext(recollectionMaster);
+                    m_RecollectionDecided.OnNext(presenter.GetMasterFromMenuItemIndex(index));
                 })
                 .AddTo(m_MenuDisposables);
 

@@ -65,8 +65,7 @@ namespace Ccc.SmartPhone
 		{
 			// Linked to the destroy token so the animation also stops when this view is destroyed.
 			using var cts = CancellationTokenSource.CreateLinkedTokenSource(this.CancellationTokenOnDestroy, cancellationToken);
-			var exitAnimation = this.m_BaseAnimator.PlayAnimation("Finish", null, cts.Token);
-			await exitAnimation;
+			await this.m_BaseAnimator.PlayAnimation("Finish", null, cts.Token);
 		}
 
 		public async UniTask PlaySubMenuTransitionAnimation(int subMenuIndex, CancellationToken cancellationToken = default)
@@ -75,8 +74,7 @@ namespace Ccc.SmartPhone
 			// plays.
 			m_TransitionAnimationIconImage.sprite = m_SubMenuIcons[subMenuIndex];
 			using var cts = CancellationTokenSource.CreateLinkedTokenSource(this.CancellationTokenOnDestroy, cancellationToken);
-			var transitionAnimation = this.m_BaseAnimator.PlayAnimation("EnterSubMenu", "HubMenuToCoffee", cts.Token);
-			await transitionAnimation;
+			await this.m_BaseAnimator.PlayAnimation("EnterSubMenu", "HubMenuToCoffee", cts.Token);
 		}
 	}
 }
