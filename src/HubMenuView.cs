@@ -32,27 +32,27 @@ namespace Ccc.SmartPhone
 		/// </summary>
 		public void ReceiveArgs(IReadOnlyDictionary<string, object> args)
 		{
-			IReadOnlyList<IReadOnlyDictionary<string, object>> readOnlyList = args["MenuItemList"] as IReadOnlyList<IReadOnlyDictionary<string, object>>;
-			List<IMenuFocusTarget_Old> list = new List<IMenuFocusTarget_Old>();
-			for (int i = 0; i < readOnlyList.Count; i++)
+			IReadOnlyList<IReadOnlyDictionary<string, object>> menuItemList = args["MenuItemList"] as IReadOnlyList<IReadOnlyDictionary<string, object>>;
+			List<IMenuFocusTarget_Old> focusTargets = new List<IMenuFocusTarget_Old>();
+			for (int i = 0; i < menuItemList.Count; i++)
 			{
 				ISink sink = m_Items[i].GetComponent<ISink>();
 				if (sink != null)
 				{
-					sink.ReceiveArgs(readOnlyList[i]);
+					sink.ReceiveArgs(menuItemList[i]);
 				}
 				// Disabled items are greyed out and left out of the focus targets, so the cursor
 				// skips them.
-				if (!(bool)readOnlyList[i]["IsEnabled"])
+				if (!(bool)menuItemList[i]["IsEnabled"])
 				{
 					m_Items[i].GetComponent<IEnablable>().SetEnabled(false);
 				}
 				else
 				{
-					list.Add(m_Items[i].GetComponent<IMenuFocusTarget_Old>());
+					focusTargets.Add(m_Items[i].GetComponent<IMenuFocusTarget_Old>());
 				}
 			}
-			m_MenuItems = list.ToArray();
+			m_MenuItems = focusTargets.ToArray();
 		}
 
 		protected override IMenuFocusTarget_Old[] GetFocusTargets()
