@@ -733,7 +733,6 @@ namespace Ccc.SmartPhone
             handle.AddTo(m_MenuDisposables);
 
             var view = handle.Asset.GetComponent<IMessageLogView>();
-            var messageLogInput = handle.Asset.GetComponent<IMessageLogInput>();
             // The log view is filled before the presenter is created, so the presenter starts with
             // the log already in place.
             view.InitializeView(m_Args.MessageLog);

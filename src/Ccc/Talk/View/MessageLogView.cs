@@ -9,10 +9,6 @@ namespace Ccc.Talk.View
 		void InitializeView(IMessageLog messageLog);
 	}
 
-	public interface IMessageLogInput
-	{
-	}
-
 	public sealed class MessageLogView : ListMenuView, IMessageLogView
 	{
 		public void InitializeView(IMessageLog messageLog)
